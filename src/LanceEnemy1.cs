@@ -63,7 +63,6 @@ public class LanceEnemy1 : MonoBehaviour
         }
         if (controlled == false)
         {
-            // The weapon points along moveVec, which this class never assigns.
             Weapon.transform.up = moveVec;
             if (possessed != null)
             {
@@ -115,6 +114,7 @@ public class LanceEnemy1 : MonoBehaviour
         dir = pos -transform.position ;
         Weapon.transform.up = dir;
         dir = dir.normalized;
+        moveVec = dir;
         float time = 0;
 
         yield return new WaitForSeconds(_dashCharge);

@@ -24,8 +24,7 @@ public class PlayerController : MonoBehaviour
     public float heatUpTime;
     private float lastSlowedTime;
     /// <summary>
-    /// Multiplies only vertical speed. A value of 0.25 cuts y speed to a quarter for heatUpTime
-    /// seconds.
+    /// Multiplies the speed. A value of 0.25 cuts it to a quarter for heatUpTime seconds.
     /// </summary>
     private float slowed = 1;
 
@@ -66,7 +65,7 @@ public class PlayerController : MonoBehaviour
             float y = Input.GetAxis("Vertical");
 
             // count the velocity
-            rb.velocity = new Vector2(x * speed , y * speed * slowed);
+            rb.velocity = new Vector2(x * speed * slowed, y * speed * slowed);
 
             // animator 
             anim.SetFloat("Horizontal", x);

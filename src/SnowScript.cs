@@ -23,7 +23,7 @@ public class SnowScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Each bonfire overwrites the rate, so only the last one in the array decides it.
+        // The lower rate holds near any bonfire: the loop stops at the first near one.
         foreach (GameObject g in boneFire)
         {
             dir = g.transform.position - player.transform.position;
@@ -39,6 +39,7 @@ public class SnowScript : MonoBehaviour
             {
                 var emission = snow.emission;
                 emission.rateOverTime = 50f;
+                break;
             }
         }
     }
