@@ -17,6 +17,7 @@ public static class Scenes
     public const int DamageLayer = 8;
     public static Buttons buttons;
     public static GameObject player, gameOver, fireZone;
+    public static GameObject[] enemyPrefabs;
     public static Slider hpBar;
     public static TMP_Text prompt, score;
     public static ParticleSystem snow;
@@ -100,8 +101,8 @@ public static class Scenes
         Add<LineRenderer>(oldLancer);
         Add<LanceEnemy>(oldLancer, ("Weapon", weapon), ("anim", oldLancer.GetComponent<Animator>()), ("speed", 100f), ("lookRange", 8f), ("cooldowntime", 1f));
 
-        GameObject[] prefabs = { thrower, bomber, rotating, lancer, oldLancer, basic };
-        Add<EnemySpawner>(new GameObject("EnemySpawner"), ("spawnRadius", 15f), ("enemy", prefabs.Select((prefab, i) => new ObejectsToSpawn
+        enemyPrefabs = new[] { thrower, bomber, rotating, lancer, oldLancer, basic };
+        Add<EnemySpawner>(new GameObject("EnemySpawner"), ("spawnRadius", 15f), ("enemy", enemyPrefabs.Select((prefab, i) => new ObejectsToSpawn
         {
             enemyToSpawn = prefab, startSpawn = 5 * i, currentSpawnRat = 20, decreaseSpawnRate = 10, minSpawnRate = 10,
             currentMaxEnemyCount = 2, increasMaxEnemyCount = 15,
