@@ -16,7 +16,8 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> touching = new();
         static int frame;
 
-        /// <summary>Runs one frame of dt seconds in Unity's order.</summary>
+        /// <summary>Runs one frame of dt seconds in Unity's order: Start comes first, as Unity calls it before an
+        /// object's first FixedUpdate.</summary>
         public static void Step(float dt)
         {
             Time.deltaTime = dt;
@@ -40,20 +41,20 @@ namespace UnityEngine
                 if (r.frame < frame && Time.time >= r.until && routines.Remove(r) && r.owner.gameObject.live)
                     Resume(r.owner, r.routine);
             }
-            foreach (GameObject o in doomed.ToArray()) Remove(o);
+            foreach (GameObject o in doomed) Remove(o);
             doomed.Clear();
             Input.EndFrame();
         }
 
         internal static IEnumerable<GameObject> Live() => objects.Where(o => o.live).ToArray();
 
-        static void Broadcast(string message, object arg = null)
+        static void Broadcast(string message)
         {
-            foreach (GameObject o in Live()) SendMessage(o, message, arg);
+            foreach (GameObject o in Live()) SendMessage(o, message);
         }
 
         /// <summary>Sends a message by name to every component of the object, as Unity does.</summary>
-        internal static void SendMessage(GameObject o, string message, object arg = null)
+        static void SendMessage(GameObject o, string message, object arg = null)
         {
             foreach (Component c in o.components.ToArray())
                 if (o.live) Send(c, message, arg);
@@ -109,9 +110,8 @@ namespace UnityEngine
             touching = now;
         }
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine) => Resume(owner, routine);
-
-        static void Resume(MonoBehaviour owner, IEnumerator routine)
+        /// <summary>Runs the routine to its next yield and, unless it ended, keeps it with what it waits for.</summary>
+        internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine.MoveNext())
                 routines.Add((owner, routine, frame, routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0));

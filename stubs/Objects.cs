@@ -36,7 +36,6 @@ namespace UnityEngine
         {
             var to = new GameObject(parent == null ? from.name + "(Clone)" : from.name, parent) { tag = from.tag, layer = from.layer };
             to.SetActive(from.activeSelf);
-            to.transform.up = from.transform.up;
             copies[from] = to;
             foreach (Component c in from.components.Skip(1)) to.AddComponent(c.GetType());
             foreach (Transform child in from.transform.children) Copy(child.gameObject, to, copies);
@@ -47,7 +46,7 @@ namespace UnityEngine
         {
             for (; type != typeof(Component); type = type.BaseType)
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly) yield return f;
         }
 
         /// <summary>Removes the object and its children at the end of the frame.</summary>
@@ -113,7 +112,7 @@ namespace UnityEngine
     {
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        Vector3 upward = new Vector3(0, 1, 0);
+        [SerializeField] Vector3 upward = new Vector3(0, 1, 0);
         public Transform parent { get; private set; }
         internal readonly List<Transform> children = new List<Transform>();
 
@@ -140,7 +139,7 @@ namespace UnityEngine
         public static void print(object message) => Console.Error.WriteLine(message);
 
         /// <summary>Runs the routine to its first yield now, and on from there each frame.</summary>
-        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
     }
 
     public class ScriptableObject : Object { }
