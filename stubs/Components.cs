@@ -39,7 +39,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
-            Engine.Live().SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.Touches(point, radius)).ToArray();
+            Engine.Colliders().Where(c => c.Touches(point, radius)).ToArray();
     }
 
     public class Animator : Component

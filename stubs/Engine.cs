@@ -48,6 +48,8 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(o => o.live).ToArray();
 
+        internal static Collider2D[] Colliders() => Live().SelectMany(o => o.components.OfType<Collider2D>()).ToArray();
+
         static void Broadcast(string message)
         {
             foreach (GameObject o in Live()) SendMessage(o, message);
@@ -77,7 +79,7 @@ namespace UnityEngine
         /// <summary>Plain circle physics: messages when two colliders start or stop touching.</summary>
         static void Contacts()
         {
-            Collider2D[] colliders = Live().SelectMany(o => o.components.OfType<Collider2D>()).ToArray();
+            Collider2D[] colliders = Colliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
             {
