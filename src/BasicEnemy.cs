@@ -84,8 +84,8 @@ public class BasicEnemy : MonoBehaviour
                     else
                     {
                         moveVec = (possessed.transform.position - this.transform.position).normalized;
-                        // Time.deltaTime in a velocity makes speed frame-rate dependent.
-                        rb.velocity = moveVec * speed * Time.deltaTime;
+                        // Scaled by the fixed time step, so speed does not depend on the frame rate.
+                        rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                     }
                     
                 }
@@ -108,7 +108,7 @@ public class BasicEnemy : MonoBehaviour
                 else
                 {
                     moveVec = (player.transform.position - this.transform.position).normalized;
-                    rb.velocity = moveVec * speed * Time.deltaTime;
+                    rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                 }
 
             }
@@ -118,7 +118,7 @@ public class BasicEnemy : MonoBehaviour
         {
             moveVec = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
             // The controlled unit moves ten times faster than it chases.
-            rb.velocity = moveVec * speed * Time.deltaTime * 10;
+            rb.velocity = moveVec * speed * Time.fixedDeltaTime * 10;
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // Subtracting the camera z puts the mouse point on z = 0, the gameplay plane.
             mousePos -= Vector3.forward * Camera.main.transform.position.z;

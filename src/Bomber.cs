@@ -82,7 +82,7 @@ public class Bomber : MonoBehaviour
                     else
                     {
                         moveVec = (possessed.transform.position - this.transform.position).normalized;
-                        rb.velocity = moveVec * speed * Time.deltaTime;
+                        rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                     }
                     
                 }
@@ -102,7 +102,7 @@ public class Bomber : MonoBehaviour
                 else
                 {
                     moveVec = (player.transform.position - this.transform.position).normalized;
-                    rb.velocity = moveVec * speed * Time.deltaTime;
+                    rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                 }
 
             }
@@ -112,7 +112,7 @@ public class Bomber : MonoBehaviour
         {
             moveVec = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
             // The controlled bomber moves ten times faster than its chase speed.
-            rb.velocity = moveVec * speed * Time.deltaTime * 10;
+            rb.velocity = moveVec * speed * Time.fixedDeltaTime * 10;
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // Moves the mouse world point onto z = 0 for aiming.
             mousePos -= Vector3.forward * Camera.main.transform.position.z;

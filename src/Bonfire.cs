@@ -40,11 +40,14 @@ public class Bonfire : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collider leaving clears the prompt, not only the player.
+    /// The player leaving clears the prompt.
     /// </summary>
     private void OnTriggerExit2D(Collider2D collision)
     {
-        interact = false;
-        speak.text ="";
+        if(collision.gameObject.CompareTag("Player"))
+        {
+            interact = false;
+            speak.text ="";
+        }
     }
 }

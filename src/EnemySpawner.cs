@@ -59,12 +59,6 @@ public class EnemySpawner : MonoBehaviour
                 continue;
             }
 
-            // While the cap is reached, all three timers stay frozen, so the cap only grows while
-            // spawning is possible.
-            if (n.enemyCount >= n.currentMaxEnemyCount){
-                continue;
-            }
-
             n.timer -= Time.deltaTime;
             n.enemySpawnTimer -= Time.deltaTime;
             n.enemyCountTimer -= Time.deltaTime;
@@ -82,9 +76,14 @@ public class EnemySpawner : MonoBehaviour
                 n.enemySpawnTimer = n.decreaseSpawnRate;
             }
 
+            // While the cap is reached only spawning waits; the timers run on, so the cap still
+            // grows.
+            if (n.enemyCount >= n.currentMaxEnemyCount){
+                continue;
+            }
+
             if (n.timer <= 0){
-                // Spawns on a circle of spawnRadius around the world origin, not around the
-                // camera.
+                // Spawns on a circle of spawnRadius around the camera.
                 Vector3 randomPos = GetRandomPosOutsideScreen();
                 Vector3 newPos = new Vector3(randomPos.x, randomPos.y, 0);
 
@@ -98,6 +97,6 @@ public class EnemySpawner : MonoBehaviour
 
     private Vector2 GetRandomPosOutsideScreen()
     {
-        return Random.insideUnitCircle.normalized * spawnRadius;
+        return (Vector2)myCamera.transform.position + Random.insideUnitCircle.normalized * spawnRadius;
     }
 }

@@ -46,8 +46,7 @@ public class Enemy_RotationObject : MonoBehaviour
         possessed = GameObject.FindWithTag("Possessed");
         float moveH = Input.GetAxis("Horizontal");
         float moveV = Input.GetAxis("Vertical");
-        // Vertical animation comes from raw player input even when not controlled.
-        anim.SetFloat("Vertical", moveV);
+        anim.SetFloat("Vertical", moveVec.y);
         anim.SetFloat("Horizontal", moveVec.x);
 
         if (moveVec.x < 0)
@@ -83,7 +82,7 @@ public class Enemy_RotationObject : MonoBehaviour
                     else
                     {
                         moveVec = (possessed.transform.position - this.transform.position).normalized;
-                        rb.velocity = moveVec * speed * Time.deltaTime;
+                        rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                     }
                     
                 }
@@ -103,7 +102,7 @@ public class Enemy_RotationObject : MonoBehaviour
                 else
                 {
                     moveVec = (player.transform.position - this.transform.position).normalized;
-                    rb.velocity = moveVec * speed * Time.deltaTime;
+                    rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                 }
 
             }
@@ -113,7 +112,7 @@ public class Enemy_RotationObject : MonoBehaviour
         {
             moveVec = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
             // Controlled movement is fifteen times chase speed, faster than other enemy types.
-            rb.velocity = moveVec * speed * Time.deltaTime * 15;
+            rb.velocity = moveVec * speed * Time.fixedDeltaTime * 15;
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             mousePos -= Vector3.forward * Camera.main.transform.position.z;
             // The rotation child turns toward the mouse.

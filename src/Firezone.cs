@@ -77,8 +77,9 @@ public class Firezone : MonoBehaviour
     public void Decrease(Vector3 size)
     {
         var shape = myPartcel.shape;
-        shape.radius -= decrease;
-        transform.localScale -= size;
+        // Stops at zero, where the zone has gone out.
+        shape.radius = Mathf.Max(shape.radius - decrease, 0);
+        transform.localScale = Vector3.Max(transform.localScale - size, Vector3.zero);
         
     }
     

@@ -16,6 +16,7 @@ public class LanceEnemy : MonoBehaviour
     public float cooldowntime;
     float lastAttackTime;
     public bool controlled;
+    bool _isDashing;
     Rigidbody2D rb;
     Vector2 moveVec;
     public Animator anim;
@@ -51,19 +52,18 @@ public class LanceEnemy : MonoBehaviour
         {
             lastAttackTime += Time.deltaTime;
         }
-        // A new Dash coroutine starts every frame while uncontrolled, so many dashes overlap and
-        // fight over moveVec and velocity.
-        if (controlled == false && possessed != null)
+        // While uncontrolled, a new dash starts only once the last one has ended.
+        if (controlled == false && possessed != null && !_isDashing)
         {
             if (Vector2.Distance(this.transform.position, possessed.transform.position) < lookRange)
             {              
-                StartCoroutine(Dash(player.transform.position));
+                StartCoroutine(Dash(possessed.transform.position));
             }
             else
             {
                 
-                // Scaling the position shrinks it toward the world origin, not toward the player.
-                StartCoroutine(Dash(player.transform.position*0.25f));
+                // Out of range of the possessed unit, it dashes a quarter of the way to the player.
+                StartCoroutine(Dash(transform.position + (player.transform.position - transform.position)*0.25f));
             }
             
         }
@@ -98,6 +98,7 @@ public class LanceEnemy : MonoBehaviour
     /// </summary>
     IEnumerator Dash(Vector3 pos)
     {
+        _isDashing = true;
         _rl.SetPosition(0, this.transform.position);
         _rl.SetPosition(1, pos);
         moveVec = pos - this.transform.position;
@@ -106,12 +107,14 @@ public class LanceEnemy : MonoBehaviour
         while (moveVec.magnitude>=0.5f){
             moveVec = pos - this.transform.position;
             yield return null;
-            // Velocity is set after the yield, so it uses the next frame's deltaTime.
-            rb.velocity = moveVec.normalized * (speed * Time.deltaTime);
+            // Scaled by the fixed time step, so the speed does not depend on the frame rate.
+            rb.velocity = moveVec.normalized * (speed * Time.fixedDeltaTime);
         }
         
-        // Collapses the aim line onto the lancer once the dash ends.
+        // Stops on the target and collapses the aim line onto the lancer once the dash ends.
+        rb.velocity = Vector2.zero;
         _rl.SetPosition(1, transform.position);
+        _isDashing = false;
         
     }
 }

@@ -148,8 +148,8 @@ public class LanceEnemy1 : MonoBehaviour
         if (collision.gameObject.tag == "MindProjectile")
         {
             controlled = true;
-            // Clears the flag so the player can dash at once, but a running Dash coroutine still
-            // sets it back later.
+            // Stops the dash it was running and clears the flag, so the player can dash at once.
+            StopAllCoroutines();
             _isDashing = false;
             // The camera and other enemies find the possessed unit through this tag.
             tag = "Possessed";

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Possess shot. It damages what it hits, retags it, then disappears. It also expires after time
-/// seconds.
+/// Possess shot. It damages and retags what it hits, if that has HP, then disappears. It also
+/// expires after time seconds.
 /// </summary>
 public class PossesBall : MonoBehaviour
 {
@@ -36,11 +36,14 @@ public class PossesBall : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        collision.gameObject.GetComponent<HP>().getHit(damage);
+        if (collision.gameObject.GetComponent<HP>() != null)
+        {
+            collision.gameObject.GetComponent<HP>().getHit(damage);
+            // With this tag, Range enemies target the object, and HP treats its death as ending
+            // control.
+            collision.gameObject.tag = "Possessed";
+        }
         posses.Post(gameObject);
-        // With this tag, Range enemies target the object, and HP treats its death as ending
-        // control.
-        collision.gameObject.tag = "Possessed";
         Instantiate(particle, transform.position, Quaternion.identity);
         Destroy(gameObject);
     }

@@ -98,9 +98,9 @@ public class Range : MonoBehaviour
                     }
                 }else
                 {
-                    // Scaled by deltaTime, so speed must be large. For example, speed 300 at 60
-                    // fps gives 5 units per second.
-                    rb.velocity = moveVec * speed * Time.deltaTime;
+                    // Scaled by the fixed time step, so speed must be large. For example, speed 300
+                    // at a 0.02 s step gives 6 units per second.
+                    rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                 }
 
             }
@@ -120,7 +120,7 @@ public class Range : MonoBehaviour
                 }
                 else
                 {
-                    rb.velocity = moveVec * speed * Time.deltaTime;
+                    rb.velocity = moveVec * speed * Time.fixedDeltaTime;
                 }
             }
         }
@@ -133,8 +133,8 @@ public class Range : MonoBehaviour
             moveVec = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
 
             // The extra factor 10 makes controlled movement ten times the chase speed. For
-            // example, speed 300 at 60 fps gives 50 units per second.
-            rb.velocity = moveVec * speed * Time.deltaTime * 10;
+            // example, speed 300 at a 0.02 s step gives 60 units per second.
+            rb.velocity = moveVec * speed * Time.fixedDeltaTime * 10;
             weapon.transform.up = worldMousePosition - transform.position;
            if (lastShootTime > cooldowntime && Input.GetMouseButtonDown(0))
                     {

@@ -119,6 +119,8 @@ namespace UnityEngine
                 routines.Add((owner, routine, frame, routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0));
         }
 
+        internal static void Stop(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
+
         static void Remove(GameObject o)
         {
             o.destroyed = true;
@@ -140,6 +142,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
+        public static float fixedDeltaTime = 0.02f;
         public static float time;
     }
 

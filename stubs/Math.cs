@@ -1,4 +1,4 @@
-// Stand-in for Unity's vector types, Random and inspector attributes, written for this
+// Stand-in for Unity's vector types, Mathf, Random and inspector attributes, written for this
 // project's scripts: only the members they call.
 using System;
 
@@ -27,13 +27,20 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public static Vector3 zero => new Vector3();
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : new Vector3();
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
+    }
+
+    public static class Mathf
+    {
+        public static float Max(float a, float b) => MathF.Max(a, b);
     }
 
     public struct Quaternion

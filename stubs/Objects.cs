@@ -140,6 +140,7 @@ namespace UnityEngine
 
         /// <summary>Runs the routine to its first yield now, and on from there each frame.</summary>
         public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
+        public void StopAllCoroutines() => Engine.Stop(this);
     }
 
     public class ScriptableObject : Object { }

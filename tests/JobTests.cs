@@ -49,6 +49,21 @@ public class PlayerTests
     }
 
     [Fact]
+    public void AShotIsSpentOnAWallWithoutPossessingIt()
+    {
+        Load();
+        Run(0.6f);
+        var wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(3, 0, 0);
+        Scenes.Add<Collider2D>(wall);
+        Click(wall.transform.position);
+        Run(0.3f);
+        Assert.Null(GameObject.FindWithTag("MindProjectile"));
+        Assert.Equal("Untagged", wall.tag);
+        Assert.Contains("posses on Possess Shot(Clone)", AK.Wwise.Event.posted);
+    }
+
+    [Fact]
     public void AClickBeforeTheCooldownDoesNothing()
     {
         Load();
@@ -96,6 +111,17 @@ public class PossessionTests
         Run(0.04f);
         Assert.False(Player.GetComponent<PlayerController>().controlling);
         Assert.Null(GameObject.FindWithTag("Possessed"));
+    }
+
+    [Fact]
+    public void APossessedLancerDropsTheDashItWasCharging()
+    {
+        Load();
+        Run(0.6f);
+        GameObject lancer = Spawn("Lancer", 0, 4);
+        Possess(lancer);
+        Run(1);
+        Assert.Equal(4, lancer.transform.position.y, 3);
     }
 
     [Fact]
@@ -163,16 +189,40 @@ public class EnemyTests
         Assert.True(lancer.transform.position.x > -3);
     }
 
+    [Theory]
+    [InlineData("BasicEnemy")]
+    [InlineData("Rotating Enemy")]
+    [InlineData("Bomber")]
+    [InlineData("Snowball Thrower")]
+    public void EnemiesChaseAsFastAtAnyFrameRate(string prefab)
+    {
+        float Chase(float frame)
+        {
+            Load();
+            GameObject enemy = Spawn(prefab, 0, 14);
+            for (int i = (int)(1 / frame + 0.5f); i > 0; i--) Engine.Step(frame);
+            return 14 - enemy.transform.position.y;
+        }
+        Assert.Equal(Chase(0.02f), Chase(0.04f), 0.1);
+    }
+
     [Fact]
-    public void AnOldLancerDashesAfterThreeSecondsWhileSomethingIsPossessed()
+    public void AnOldLancerDashesOnceAtThePossessedUnitInRangeElseAQuarterWayToThePlayer()
     {
         Load();
         Run(0.6f);
-        Possess(Spawn("BasicEnemy", 0, 4));
-        GameObject lancer = Spawn("Old Lancer", 5, 0);
+        GameObject unit = Spawn("BasicEnemy", 0, 4);
+        Possess(unit);
+        GameObject lancer = Spawn("Old Lancer", 5, 0), far = Spawn("Old Lancer", 20, 0);
         Run(0.1f);
+        Vector3 aim = unit.transform.position;
         Assert.Equal(new Vector3(5, 0, 0), lancer.GetComponent<LineRenderer>().points[0]);
-        Run(2.5f);
+        Assert.Equal(aim, lancer.GetComponent<LineRenderer>().points[1]);
+        Assert.Equal(new Vector3(15, 0, 0), far.GetComponent<LineRenderer>().points[1]);
+        Input.SetAxis("Horizontal", 1);
+        Run(0.2f);
+        Assert.Equal(aim, lancer.GetComponent<LineRenderer>().points[1]);
+        Run(2.3f);
         Assert.Equal(5, lancer.transform.position.x, 3);
         Run(1);
         Assert.True(lancer.transform.position.x < 5);
@@ -182,14 +232,17 @@ public class EnemyTests
     public void WavesStartAfterTheDelayOnTheCircleUpToTheCap()
     {
         Load();
-        var wave = new ObejectsToSpawn { enemyToSpawn = Scenes.enemyPrefabs[5], startSpawn = 1, currentSpawnRat = 0.2f, minSpawnRate = 0.2f, currentMaxEnemyCount = 2, increasMaxEnemyCount = 100, timer = 0 };
+        var wave = new ObejectsToSpawn { enemyToSpawn = Scenes.enemyPrefabs[5], startSpawn = 1, currentSpawnRat = 0.2f, minSpawnRate = 0.2f, currentMaxEnemyCount = 2, increasMaxEnemyCount = 100, timer = 0, enemyCountTimer = 4 };
         Scenes.Add<EnemySpawner>(new GameObject("Spawner"), ("spawnRadius", 20f), ("enemy", new[] { wave }));
+        Player.transform.position = new Vector3(0, -30, 0);
         Run(0.9f);
         Assert.Empty(Enemies("BasicEnemy"));
         Assert.True(RunUntil(() => Enemies("BasicEnemy").Length > 0, 0.2f));
-        Assert.Equal(20, Enemies("BasicEnemy")[0].transform.position.magnitude, 3);
+        Assert.Equal(20, Vector2.Distance(Enemies("BasicEnemy")[0].transform.position, Camera.main.transform.position), 3);
         Run(2);
         Assert.Equal(2, Enemies("BasicEnemy").Length);
+        Run(2.2f);
+        Assert.Equal(3, Enemies("BasicEnemy").Length);
     }
 }
 
@@ -293,6 +346,11 @@ public class FireTests
         Scenes.fireZone.transform.localScale = new Vector3(3.2f, 3.2f, 1);
         Scenes.fireZone.GetComponent<Firezone>().kindle(new Vector3(0.5f, 0.5f, 0));
         Assert.Equal(3.2f, Scenes.fireZone.transform.localScale.x, 3);
+        Scenes.fireZone.transform.localScale = new Vector3(0.03f, 0.03f, 1);
+        Scenes.fireZone.GetComponent<ParticleSystem>().shapeRadius = 0.03f;
+        Run(2.1f);
+        Assert.Equal(0, Scenes.fireZone.transform.localScale.x);
+        Assert.Equal(0, Scenes.fireZone.GetComponent<ParticleSystem>().shapeRadius);
     }
 
     [Fact]
