@@ -21,12 +21,12 @@ public static class Game
         SceneManager.LoadScene(scene);
     }
 
-    public static void Run(float seconds) => RunUntil(() => false, seconds);
+    public static void Run(float seconds, float frame = Scenes.Frame) => RunUntil(() => false, seconds, frame);
 
     /// <summary>Runs frames until the condition holds, for at most that long; tells whether it held.</summary>
-    public static bool RunUntil(Func<bool> condition, float seconds)
+    public static bool RunUntil(Func<bool> condition, float seconds, float frame = Scenes.Frame)
     {
-        for (int i = (int)MathF.Round(seconds / Scenes.Frame); i > 0 && !condition(); i--) Engine.Step(Scenes.Frame);
+        for (int i = (int)MathF.Round(seconds / frame); i > 0 && !condition(); i--) Engine.Step(frame);
         return condition();
     }
 

@@ -200,7 +200,7 @@ public class EnemyTests
         {
             Load();
             GameObject enemy = Spawn(prefab, 0, 14);
-            for (int i = (int)(1 / frame + 0.5f); i > 0; i--) Engine.Step(frame);
+            Run(1, frame);
             return 14 - enemy.transform.position.y;
         }
         Assert.Equal(Chase(0.02f), Chase(0.04f), 0.1);
