@@ -45,8 +45,6 @@ public class BasicEnemy : MonoBehaviour
     {
         player = GameObject.FindWithTag("Player");
         possessed = GameObject.FindWithTag("Possessed");
-        float moveH = Input.GetAxis("Horizontal");
-        float moveV = Input.GetAxis("Vertical");
         anim.SetFloat("Horizontal", moveVec.x);
 
         if (moveVec.x < 0)

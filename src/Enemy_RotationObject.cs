@@ -44,8 +44,6 @@ public class Enemy_RotationObject : MonoBehaviour
     void Update()
     {
         possessed = GameObject.FindWithTag("Possessed");
-        float moveH = Input.GetAxis("Horizontal");
-        float moveV = Input.GetAxis("Vertical");
         anim.SetFloat("Vertical", moveVec.y);
         anim.SetFloat("Horizontal", moveVec.x);
 

@@ -54,9 +54,6 @@ public class Range : MonoBehaviour
         // Fetched again each frame because the "Possessed" tag moves to whatever a PossesBall last
         // hit. It is null while nothing is possessed.
         possessed = GameObject.FindWithTag("Possessed");
-        // Moving values
-        float x = Input.GetAxis("Horizontal");
-        float y = Input.GetAxis("Vertical");
 
         // animator 
         anim.SetFloat("Vertical", moveVec.y);
