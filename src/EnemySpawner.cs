@@ -85,9 +85,8 @@ public class EnemySpawner : MonoBehaviour
             if (n.timer <= 0){
                 // Spawns on a circle of spawnRadius around the camera.
                 Vector3 randomPos = GetRandomPosOutsideScreen();
-                Vector3 newPos = new Vector3(randomPos.x, randomPos.y, 0);
 
-                Instantiate(n.enemyToSpawn, newPos, Quaternion.identity);
+                Instantiate(n.enemyToSpawn, randomPos, Quaternion.identity);
                 // enemyCount is only ever incremented here, so deaths never free cap room.
                 n.enemyCount += 1;
                 n.timer = n.currentSpawnRat;
